@@ -49,7 +49,7 @@ internal static class ProductLanguageTags
 
 		// Base-language fallback: "de-AT" becomes "de" and matches, "sv-SE" becomes "sv" and
 		// returns null.
-		string baseLanguage = tag.Split('-', 2)[0];
+		string baseLanguage = tag.Split(new[] { '-' }, 2)[0];
 
 		return SupportedLanguageTags.FirstOrDefault(item => item.Equals(baseLanguage, StringComparison.OrdinalIgnoreCase));
 	}
