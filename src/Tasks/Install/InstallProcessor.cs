@@ -152,7 +152,7 @@ internal static class InstallProcessor
         string f = SpecialFolders.GetSpecialFolderPath(loc);
         string shortcutFilePath = Path.Combine(f, linkName + ".lnk");
         // Shortcuts start this helper again with --openbrowser instead of pointing at a URL.
-        string setupHelperAppFilePath = Assembly.GetExecutingAssembly().Location;
+        string setupHelperAppFilePath = Application.ExecutablePath;
         string iconFile = Path.Combine(Folders.WebsiteFolderPath, "favicon.ico");
         QuickLogger.Log($"Creating shortcut at '{shortcutFilePath}', pointing to '{setupHelperAppFilePath}' with arguments '{"--openbrowser"}' and icon path '{iconFile}'.");
         var shellLink = new ShellLink

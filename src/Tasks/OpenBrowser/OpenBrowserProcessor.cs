@@ -94,13 +94,14 @@ internal static class OpenBrowserProcessor
 	}
 
 	/// <summary>
-	/// Checks active TCP connections only, so a port that is merely listening still counts as free.
+	/// Checks active TCP connections and listeners, so a port that is merely listening counts as taken.
 	/// </summary>
 	private static bool isPortFree(int port)
 	{
 		IPGlobalProperties ipGlobalProperties = IPGlobalProperties.GetIPGlobalProperties();
 		TcpConnectionInformation[] tcpInformations = ipGlobalProperties.GetActiveTcpConnections();
-		return tcpInformations.All(information => information.LocalEndPoint.Port != port);
+		return tcpInformations.All(information => information.LocalEndPoint.Port != port)
+			&& ipGlobalProperties.GetActiveTcpListeners().All(endPoint => endPoint.Port != port);
 	}
 
 	private static void warmUpUrl(string url)
