@@ -29,8 +29,8 @@ internal static class Folders
         get
         {
             // Alternate path via App.config. Usually use default path.
-            string? a = System.Configuration.ConfigurationManager.AppSettings["alt.websiteFolderPath"];
-            if (!string.IsNullOrEmpty(a)) return a;
+            string? alternatePath = System.Configuration.ConfigurationManager.AppSettings["alt.websiteFolderPath"];
+            if (!string.IsNullOrEmpty(alternatePath)) return alternatePath;
 
             // {folders.installRoot}\calvovel-websetup-helper-simple\calvovel-websetup-helper-simple.exe
             // ..\Files\website
@@ -48,8 +48,8 @@ internal static class Folders
         get
         {
             // Alternate path via App.config. Usually use default path.
-            string? a = System.Configuration.ConfigurationManager.AppSettings["alt.configurationFolderPath"];
-            if (!string.IsNullOrEmpty(a)) return a;
+            string? alternatePath = System.Configuration.ConfigurationManager.AppSettings["alt.configurationFolderPath"];
+            if (!string.IsNullOrEmpty(alternatePath)) return alternatePath;
 
             // {folders.installRoot}\calvovel-websetup-helper-simple\calvovel-websetup-helper-simple.exe
             // ..\Configuration\

@@ -40,12 +40,12 @@ internal static class Program
         try
         {
             // With no recognised argument nothing is shown and the exit code is 0.
-            var aty = decideForm();
-            if (aty != null)
+            var form = decideForm();
+            if (form != null)
             {
                 // Install mode normally never returns here because the worker ends the process
                 // with Environment.Exit.
-                Application.Run(aty);
+                Application.Run(form);
             }
 
             QuickLogger.Log($"Returning exit code '{0}'.");

@@ -59,11 +59,11 @@ internal static class InstallProcessor
         {
             string fp = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) ?? string.Empty,
                 "iisexpress_7_5_x86_de-DE.msi"));
-            bool f = File.Exists(fp);
-            QuickLogger.Log("MSI setup path '{0}' calculated. Exists = {1}.", fp, f);
+            bool exists = File.Exists(fp);
+            QuickLogger.Log("MSI setup path '{0}' calculated. Exists = {1}.", fp, exists);
             // Null when the package is missing; the msiexec argument then contains an empty quoted
             // path and the failure shows up in the msiexec exit code and log.
-            if (!f) return null;
+            if (!exists) return null;
             return fp;
         }
     }
@@ -149,8 +149,8 @@ internal static class InstallProcessor
     /// <returns>Path to the shortcut file.</returns>
     private static string UrlShortcutTo(string linkName, SpecialFolders.PhysicalLocation loc)
     {
-        string f = SpecialFolders.GetSpecialFolderPath(loc);
-        string shortcutFilePath = Path.Combine(f, linkName + ".lnk");
+        string folderPath = SpecialFolders.GetSpecialFolderPath(loc);
+        string shortcutFilePath = Path.Combine(folderPath, linkName + ".lnk");
         // Shortcuts start this helper again with --openbrowser instead of pointing at a URL.
         string setupHelperAppFilePath = Application.ExecutablePath;
         string iconFile = Path.Combine(Folders.WebsiteFolderPath, "favicon.ico");
@@ -161,7 +161,7 @@ internal static class InstallProcessor
             Arguments = @"--openbrowser",
             IconPath = iconFile,
             IconIndex = 0,
-            WorkingDirectory = f
+            WorkingDirectory = folderPath
         };
         // The start-menu link name contains a subfolder, which must exist before the .lnk can be
         // saved.
