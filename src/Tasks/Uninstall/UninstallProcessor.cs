@@ -19,14 +19,14 @@ internal static class UninstallProcessor
 		SybeNixSetupHelperLibrary.Helper.QuickLogger.Log("Starting to remove shortcuts.");
 		try
 		{
-			string shortcutPath = InstalledConfigurationManager.AppSettings["shortcut1"];
+			string shortcutPath = InstalledConfigurationManager.AppSettings[InstalledConfigKeys.Shortcut1];
 			// A missing or empty setting, or a file already gone, is skipped without error.
 			if (!String.IsNullOrEmpty(shortcutPath) && File.Exists(shortcutPath))
 			{
 				File.Delete(shortcutPath);
 			}
 
-			shortcutPath = InstalledConfigurationManager.AppSettings["shortcut2"];
+			shortcutPath = InstalledConfigurationManager.AppSettings[InstalledConfigKeys.Shortcut2];
 			if (!String.IsNullOrEmpty(shortcutPath) && File.Exists(shortcutPath))
 			{
 				File.Delete(shortcutPath);
