@@ -48,13 +48,13 @@ internal static class Program
                 Application.Run(form);
             }
 
-            QuickLogger.Log($"Returning exit code '{0}'.");
+            QuickLogger.Log("Returning exit code '0'.");
             return 0;
         }
         catch (Exception ex)
         {
             doHandleException(ex);
-            QuickLogger.Log($"Returning exit code '{-1}'.");
+            QuickLogger.Log("Returning exit code '-1'.");
             return -1;
         }
     }

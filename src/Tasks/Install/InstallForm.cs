@@ -126,7 +126,7 @@ public class InstallForm : Form
         panel1.Padding = new Padding(16);
         panel1.Size = new Size(320, 100);
         panel1.TabIndex = 5;
-        label1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left) | AnchorStyles.Right)));
+        label1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         label1.Location = new Point(19, 16);
         label1.Name = "label1";
         label1.Size = new Size(282, 42);

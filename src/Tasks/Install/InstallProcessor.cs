@@ -154,7 +154,7 @@ internal static class InstallProcessor
         // Shortcuts start this helper again with --openbrowser instead of pointing at a URL.
         string setupHelperAppFilePath = Application.ExecutablePath;
         string iconFile = Path.Combine(Folders.WebsiteFolderPath, "favicon.ico");
-        QuickLogger.Log($"Creating shortcut at '{shortcutFilePath}', pointing to '{setupHelperAppFilePath}' with arguments '{"--openbrowser"}' and icon path '{iconFile}'.");
+        QuickLogger.Log($"Creating shortcut at '{shortcutFilePath}', pointing to '{setupHelperAppFilePath}' with arguments '--openbrowser' and icon path '{iconFile}'.");
         var shellLink = new ShellLink
         {
             Target = setupHelperAppFilePath,
